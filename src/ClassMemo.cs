@@ -133,7 +133,7 @@ namespace Memo
             if (UseBase64Strings) SetValueAsByteArrayBase64(CMEMO_COL_DATA, iIndex, tEntry.Data);
             else  SetValueAsByteArray(CMEMO_COL_DATA, iIndex, tEntry.Data);
 
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace Memo
             }
             else if (sImageExt == CMEMO_EXT_IMAGEGIF)
             {
-                Entry.Type = CMEMO_TYPE_IMAGEJPG;
+                Entry.Type = CMEMO_TYPE_IMAGEGIF;
                 tImage.Save(ms, System.Drawing.Imaging.ImageFormat.Gif);
             }
             else if (sImageExt == CMEMO_EXT_IMAGEBMP)
@@ -185,7 +185,7 @@ namespace Memo
                 tImage.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
             }
 
-            Entry.Data = ms.GetBuffer();
+            Entry.Data = ms.ToArray();
            
             return SetEntry(iIndex, Entry);
         }

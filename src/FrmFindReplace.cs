@@ -605,7 +605,7 @@ namespace Memo
             LblFind.Text            = m_tLanguage.EntryGetString("FrmFindReplace.LblFind", "Search for");
             BtnFind.Text            = m_tLanguage.EntryGetString("FrmFindReplace.BtnFind", "Find");
             BtnFindNext.Text        = m_tLanguage.EntryGetString("FrmFindReplace.BtnFindNext", "Find next");
-            ChkFindCaseSensitive.Text   = m_tLanguage.EntryGetString("FrmFindReplace.ChkFindCaseSensitive", "Case senstive");
+            ChkFindCaseSensitive.Text   = m_tLanguage.EntryGetString("FrmFindReplace.ChkFindCaseSensitive", "Case sensitive");
             ChkRegex.Text           = m_tLanguage.EntryGetString("FrmFindReplace.ChkRegex", "RegEx");
 
             LblReplace.Text         = m_tLanguage.EntryGetString("FrmFindReplace.LblReplace", "Replace with");

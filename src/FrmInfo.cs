@@ -89,7 +89,7 @@ namespace Memo
             m_tlTranslators = new List<Translator>();
 
             // The order of these calls does not matter because the list is shuffled.
-            AddTranslatorToList("French) by:", "Luc (luc@mail.example)", "mailto:luc@mail.example");
+            AddTranslatorToList("French by:", "Luc (luc@mail.example)", "mailto:luc@mail.example");
             AddTranslatorToList("Italian by:", "Paolo Bianchi (paolo.b@mail.example)", "mailto:paolo.b@mail.example");
             AddTranslatorToList("Greek by:", "nikos (www.nikos.example)", "http://www.nikos.example");
             AddTranslatorToList("Swedish by:", "Lars (lars@mail.example)", "mailto:lars@mail.example");
