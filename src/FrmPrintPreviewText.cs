@@ -138,13 +138,14 @@ namespace Memo
 		{
 			try
 			{
-				PrintDialog tDialog = new PrintDialog();
-
-				tDialog.Document = PdcPrint;
-				tDialog.UseEXDialog = true;
-				if (tDialog.ShowDialog( this) == DialogResult.OK)
+				using (PrintDialog tDialog = new PrintDialog())
 				{
-					PdcPrint.Print();
+					tDialog.Document = PdcPrint;
+					tDialog.UseEXDialog = true;
+					if (tDialog.ShowDialog( this) == DialogResult.OK)
+					{
+						PdcPrint.Print();
+					}
 				}
 			}
 			catch (Exception)
