@@ -6,7 +6,8 @@ namespace Memo
 {
 	/// <summary>
 	/// Sorts ListView items by the text in one column. Descending reverses the order, and None
-	/// keeps every pair equal.
+	/// compares no text. Items found equal keep the order of their Tag index, when it is one, as
+	/// the sort itself need not keep the order of equal items.
 	/// </summary>
 	public class ClassItemCompare : IComparer
 	{
@@ -21,12 +22,14 @@ namespace Memo
 
 		public int Compare(object tX, object tY)
 		{
-			if (Order == SortOrder.None)
-				return 0;
+			int iResult = 0;
 
-			int iResult = String.Compare(GetText((ListViewItem)tX), GetText((ListViewItem)tY));
+			if (Order != SortOrder.None)
+				iResult = String.Compare(GetText((ListViewItem)tX), GetText((ListViewItem)tY));
 			if (Order == SortOrder.Descending)
-				return -iResult;
+				iResult = -iResult;
+			if (iResult == 0 && ((ListViewItem)tX).Tag is int iX && ((ListViewItem)tY).Tag is int iY)
+				iResult = iX.CompareTo(iY);
 			return iResult;
 		}
 

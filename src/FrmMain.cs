@@ -49,6 +49,7 @@ namespace Memo
 			this.Font = tFont;
 			this.MenMain.Font = this.Font;
 			this.Text = ClassOptions.MEMO_CAPTION;
+			this.TopMost = m_tOptions.m_bAlwaysOnTop;
 
 			SetLanguage();
 
@@ -63,7 +64,7 @@ namespace Memo
 		}
 
 		/// <summary>
-		/// Rebuilds the list from the memos; each item's Tag is its memo index.
+		/// Rebuilds the list from the memos, each on one line; each item's Tag is its memo index.
 		/// </summary>
 		private void FillList()
 		{
@@ -72,7 +73,7 @@ namespace Memo
 			for (int i = 0; i < m_tMemo.GetItemCount(); i++)
 			{
 				ClassMemo.MemoEntry tEntry = m_tMemo.GetEntry( i);
-				ListViewItem tItem = new ListViewItem( new string[] { tEntry.Text, tEntry.Date});
+				ListViewItem tItem = new ListViewItem( new string[] { tEntry.Text.Replace( "\r\n", " ").Replace( '\r', ' ').Replace( '\n', ' '), tEntry.Date});
 				tItem.Tag = i;
 				LvwMemos.Items.Add( tItem);
 			}
@@ -169,6 +170,8 @@ namespace Memo
 				while (m_tOptions.m_bLimitEntries && m_tMemo.GetItemCount() > m_tOptions.m_iMaximumEntries)
 					m_tMemo.RemoveOldestEntry();
 				FillList();
+				if (m_tOptions.m_bScrollToLast && LvwMemos.Items.Count > 0)
+					LvwMemos.Items[LvwMemos.Items.Count - 1].EnsureVisible();
 			}
 		}
 
@@ -282,7 +285,7 @@ namespace Memo
 
 			for (int i = iStart; i < LvwMemos.Items.Count; i++)
 			{
-				if (LvwMemos.Items[i].Text.ToUpper().Contains( sFindText))
+				if (m_tMemo.GetEntry( (int)LvwMemos.Items[i].Tag).Text.ToUpper().Contains( sFindText))
 				{
 					LvwMemos.SelectedItems.Clear();
 					LvwMemos.Items[i].Selected = true;

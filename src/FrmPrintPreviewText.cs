@@ -234,7 +234,7 @@ namespace Memo
 			// 
 			this.BtnPrevious.Dock = System.Windows.Forms.DockStyle.Left;
 			this.BtnPrevious.Name = "BtnPrevious";
-			this.BtnPrevious.Size = new System.Drawing.Size(90, 26);
+			this.BtnPrevious.Size = new System.Drawing.Size(75, 26);
 			this.BtnPrevious.TabIndex = 0;
 			this.BtnPrevious.UseVisualStyleBackColor = true;
 			this.BtnPrevious.Click += new System.EventHandler(this.BtnPrevious_Click);
@@ -250,7 +250,7 @@ namespace Memo
 			// 
 			this.BtnNext.Dock = System.Windows.Forms.DockStyle.Left;
 			this.BtnNext.Name = "BtnNext";
-			this.BtnNext.Size = new System.Drawing.Size(90, 26);
+			this.BtnNext.Size = new System.Drawing.Size(75, 26);
 			this.BtnNext.TabIndex = 1;
 			this.BtnNext.UseVisualStyleBackColor = true;
 			this.BtnNext.Click += new System.EventHandler(this.BtnNext_Click);
@@ -259,7 +259,7 @@ namespace Memo
 			// 
 			this.BtnPrint.Dock = System.Windows.Forms.DockStyle.Right;
 			this.BtnPrint.Name = "BtnPrint";
-			this.BtnPrint.Size = new System.Drawing.Size(90, 26);
+			this.BtnPrint.Size = new System.Drawing.Size(75, 26);
 			this.BtnPrint.TabIndex = 3;
 			this.BtnPrint.UseVisualStyleBackColor = true;
 			this.BtnPrint.Click += new System.EventHandler(this.BtnPrint_Click);
@@ -269,7 +269,7 @@ namespace Memo
 			this.BtnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.BtnClose.Dock = System.Windows.Forms.DockStyle.Right;
 			this.BtnClose.Name = "BtnClose";
-			this.BtnClose.Size = new System.Drawing.Size(90, 26);
+			this.BtnClose.Size = new System.Drawing.Size(75, 26);
 			this.BtnClose.TabIndex = 4;
 			this.BtnClose.UseVisualStyleBackColor = true;
 			// 

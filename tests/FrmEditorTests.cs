@@ -65,6 +65,7 @@ namespace Memo.Tests
 			m_tEditor.SetText(string.Join("\r\n", saLines));
 			List<string> slPages = new List<string>();
 			List<bool> blMorePages = new List<bool>();
+			bool bLabelFits = true;
 			Bitmap tPage = new Bitmap(827, 1169);
 
 			Timer tTimer = new Timer { Interval = 100 };
@@ -77,7 +78,9 @@ namespace Memo.Tests
 						tTimer.Stop();
 						for (int i = 0; i < 3; i++)
 						{
-							slPages.Add(TestUtil.Get<Label>(tPreview, "LblPage").Text);
+							Label tLabel = TestUtil.Get<Label>(tPreview, "LblPage");
+							slPages.Add(tLabel.Text);
+							bLabelFits &= tLabel.PreferredWidth <= tLabel.Width;
 							TestUtil.Call(tPreview, "BtnNext_Click", null, EventArgs.Empty);
 						}
 						TestUtil.Call(tPreview, "PdcPrint_BeginPrint", null, new PrintEventArgs());
@@ -98,6 +101,7 @@ namespace Memo.Tests
 			TestUtil.Call(m_tEditor, "MenPrint_Click", null, EventArgs.Empty);
 
 			Assert.Equal(new[] { "Alternate Memo page - 1 / 3", "Alternate Memo page - 2 / 3", "Alternate Memo page - 3 / 3" }, slPages);
+			Assert.True(bLabelFits);
 			Assert.Equal(new[] { true, true, false }, blMorePages);
 			bool bDrawn = false;
 			for (int y = 0; y < tPage.Height; y++)

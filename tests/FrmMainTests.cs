@@ -93,6 +93,84 @@ namespace Memo.Tests
 		}
 	
 		[Fact]
+		public void AMemoOfSeveralLinesShowsOnOneLineAndCopiesBackWhole()
+		{
+			Start();
+			Copy("one\r\ntwo");
+			Copy("three");
+			Assert.Equal(new[] { "one two", "three" }, Texts());
+
+			Select("one two");
+			TestUtil.Call(m_tForm, "MenCopy_Click", null, EventArgs.Empty);
+
+			Assert.Equal("one\r\ntwo", Clipboard.GetText());
+		}
+
+		[Fact]
+		public void ANewMemoIsScrolledIntoViewWithScrollToLast()
+		{
+			m_tOptions.m_tWindowPos = new ClassOptions.ClassFormPosition(0, 0, 400, 150, false);
+			Start();
+			string[] saTexts = new string[20];
+			for (int i = 0; i < saTexts.Length; i++)
+			{
+				saTexts[i] = "memo " + i;
+				Copy(saTexts[i]);
+			}
+
+			// Unsorted, the list keeps the order of collecting.
+			Assert.Equal(saTexts, Texts());
+			Rectangle tBounds = List().Items[19].Bounds;
+			Assert.True(tBounds.Top >= 0 && tBounds.Bottom <= List().ClientSize.Height, tBounds.ToString());
+		}
+
+		[Fact]
+		public void AlwaysOnTopKeepsTheWindowTopmost()
+		{
+			m_tOptions.m_bAlwaysOnTop = true;
+			Start();
+
+			Assert.True(m_tForm.TopMost);
+		}
+
+		[Fact]
+		public void InfoShowsTheVersionAndTheTranslators()
+		{
+			Start();
+			string sVersion = null;
+			string sFrenchLink = null;
+
+			Timer tTimer = new Timer { Interval = 100 };
+			tTimer.Tick += (s, e) =>
+			{
+				foreach (Form tOpen in Application.OpenForms)
+				{
+					if (tOpen is FrmInfo tInfo)
+					{
+						tTimer.Stop();
+						sVersion = TestUtil.Get<Label>(tInfo, "LblVersion").Text;
+						Panel tTranslations = TestUtil.Get<Panel>(tInfo, "PnlTranslations");
+						foreach (Control tLanguage in tTranslations.Controls)
+						{
+							foreach (Control tLink in tTranslations.Controls)
+							{
+								if (tLanguage.Text == "French by:" && tLink is LinkLabel && tLink.Top == tLanguage.Top)
+									sFrenchLink = (string)tLink.Tag;
+							}
+						}
+						tInfo.Close();
+						return;
+					}
+				}
+			};
+			tTimer.Start();
+			TestUtil.Call(m_tForm, "MenInfo_Click", null, EventArgs.Empty);
+
+			Assert.Equal(ClassOptions.MEMO_VERSION, sVersion);
+			Assert.Equal("mailto:luc@mail.example", sFrenchLink);
+		}
+
+		[Fact]
 		public void EditWritesTheEditorTextBackAndKeepsTheDate()
 		{
 			Start();
@@ -183,7 +261,8 @@ namespace Memo.Tests
 
 			Start();
 
-			Assert.Equal(new[] { "first\r\n\tsecond\\" }, Texts());
+			Assert.Single(List().Items);
+			Assert.Equal("first\r\n\tsecond\\", TestUtil.Get<ClassMemo>(m_tForm, "m_tMemo").GetEntry(0).Text);
 		}
 
 		[Fact]
