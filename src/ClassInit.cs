@@ -505,7 +505,7 @@ namespace Memo
             else
                 sSearchStr = sSearchVal+"=\"";
 
-            iRetPos1 = m_sXMLData.IndexOf(sSearchStr, iBegin);
+            iRetPos1 = IndexOfEntry(sSearchStr, iBegin);
             if( iRetPos1 == -1 ) return "";
             iRetPos1 += sSearchStr.Length;
 
@@ -538,7 +538,7 @@ namespace Memo
             else
                 sSearchStr = sSearchVal + "=\"";
 
-            iRetPos1 = m_sXMLData.IndexOf(sSearchStr, iBegin);
+            iRetPos1 = IndexOfEntry(sSearchStr, iBegin);
             if (iRetPos1 == -1) return false;
             iRetPos1 += sSearchStr.Length;
 
@@ -581,7 +581,7 @@ namespace Memo
             else
                 sSearchStr = sSubSearchVal + "=\"";
            
-            iRetPos1 = m_sXMLData.IndexOf(sSearchStr, iRetPos1);
+            iRetPos1 = IndexOfEntry(sSearchStr, iRetPos1);
             if( iRetPos1 == -1 ) return "";
             iRetPos1 += sSearchStr.Length;
 
@@ -597,6 +597,18 @@ namespace Memo
             sRetVal = m_sXMLData.Substring(iRetPos1, iRetPos2 - iRetPos1);
             
             return sRetVal;
+        }
+
+        /// <summary>
+        /// In INI style a name counts only at the start of a line, after any indentation, so
+        /// "Name" does not match the end of "OldName". In XML style the brackets delimit it.
+        /// </summary>
+        private int IndexOfEntry( String sSearchStr, int iBegin )
+        {
+            int iPos = m_sXMLData.IndexOf(sSearchStr, iBegin);
+            while( !m_bXMLStyle && iPos > 0 && !Char.IsWhiteSpace(m_sXMLData[iPos - 1]) )
+                iPos = m_sXMLData.IndexOf(sSearchStr, iPos + 1);
+            return iPos;
         }
 
         /// <summary>
@@ -632,7 +644,7 @@ namespace Memo
             else
                 sSearchStr = sValue+"=\"";
 
-            iRetPos1 = m_sXMLData.IndexOf(sSearchStr, 0);
+            iRetPos1 = IndexOfEntry(sSearchStr, 0);
             if( iRetPos1 == -1 ) return false;
             int iStartLength = sSearchStr.Length;
 
@@ -648,9 +660,10 @@ namespace Memo
             
 
             sLeftPart = m_sXMLData.Substring(0, iRetPos1);
-            // Skips CINIT_LINEFEED.Length more characters when that many remain, so the line break
-            // written with the entry goes with it.
-            if (iRetPos2 + CINIT_LINEFEED.Length <= m_sXMLData.Length) iRetPos2 += CINIT_LINEFEED.Length;//remove the linefeed behind the entry...
+            // Skips the line break behind the entry, CINIT_LINEFEED or a lone "\n" of a file
+            // written elsewhere, so it goes with the entry.
+            if (String.CompareOrdinal(m_sXMLData, iRetPos2, CINIT_LINEFEED, 0, CINIT_LINEFEED.Length) == 0) iRetPos2 += CINIT_LINEFEED.Length;//remove the linefeed behind the entry...
+            else if (iRetPos2 < m_sXMLData.Length && m_sXMLData[iRetPos2] == '\n') iRetPos2++;
 
             iLength = m_sXMLData.Length - iRetPos2;
             if( iLength > 0 )

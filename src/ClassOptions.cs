@@ -675,7 +675,8 @@ namespace Memo
 			
 			try
 			{
-				iDPI = (int) Graphics.FromHwnd(IntPtr.Zero).DpiX;
+				using (Graphics tGraphics = Graphics.FromHwnd(IntPtr.Zero))
+					iDPI = (int) tGraphics.DpiX;
 			}
 			catch (System.Exception)
 			{

@@ -205,7 +205,9 @@ namespace Memo {
 
             if (this.m_bAddPageNumbers == true) {
                 fFontSize = (this.m_iGraphicHeight * CPPRV_HEADERPAGES_FONT_PERC);
+                Font tTitleFont = font;
                 font = new Font(this.m_tFont.Name, fFontSize, font.Style, GraphicsUnit.Pixel);
+                tTitleFont.Dispose();
 
                 sDrawStr = "(" + m_iCurrentPageIndex.ToString() + " / " + GetPageCount().ToString() + ")";
                 szType = m_tGraphic.MeasureString(sDrawStr, font); //取得該字串畫出來的寬度（配合繪圖物件）
@@ -217,6 +219,10 @@ namespace Memo {
                 this.m_tGraphic.DrawString(sDrawStr, font, brush, (this.m_iGraphicWidth - iOffset - iStrWidth),
                                            (int) ((this.m_iGraphicHeight / iFactor) - 2*(m_iGraphicHeight/45)));
             }
+
+            font.Dispose();
+            pen.Dispose();
+            brush.Dispose();
         }
 
         /// <summary>
@@ -287,7 +293,8 @@ namespace Memo {
                 //畫背景色
                 if (this.m_saLines[iRowIndex].Value != Color.Transparent) {
                     r1 = new Rectangle(iStrPosX, iStrPosY, iStrWidth, iRowHeight);
-                    this.m_tGraphic.FillRectangle(new SolidBrush(this.m_saLines[iRowIndex].Value), r1);
+                    using (SolidBrush tRowBrush = new SolidBrush(this.m_saLines[iRowIndex].Value))
+                        this.m_tGraphic.FillRectangle(tRowBrush, r1);
                 }
 
                 //畫內容
@@ -323,7 +330,7 @@ namespace Memo {
                 iStrPosX = iStrPosX + iStrWidth;
             }
 
-            for (int i = 0; i <= CPPRV_LINECOUNT + 1; i++) {
+            for (int i = 0; i <= CPPRV_LINECOUNT; i++) {
                 iStrPosX = iOffset;
                 iStrPosY = r.Top + i*(r.Height/CPPRV_LINECOUNT);
 
@@ -349,8 +356,14 @@ namespace Memo {
                                   m_iGraphicWidth - 2 * iOffset + 2,
                                   iRowHeight * (CPPRV_LINECOUNT - iLineIndex) + 1);
 
-                this.m_tGraphic.FillRectangle(new SolidBrush(Color.White), r);
+                using (SolidBrush tWhite = new SolidBrush(Color.White))
+                    this.m_tGraphic.FillRectangle(tWhite, r);
             }
+
+            fs.Dispose();
+            font.Dispose();
+            brush.Dispose();
+            pen.Dispose();
 
             // This is the start row for the next page, and it equals m_saLines.Count once every
             // row has been drawn.

@@ -114,8 +114,8 @@ namespace Memo
 		}
 
 		/// <summary>
-		/// Same charset rule as opening. On failure the file may be missing or partly written, and
-		/// nothing is reported.
+		/// Same charset rule as opening. A failure, such as an unknown charset name or a folder that
+		/// cannot be written, is shown to the user, as the file may be missing or partly written.
 		/// </summary>
 		private void MenSaveAs_Click(object sender, EventArgs e)
 		{
@@ -133,8 +133,9 @@ namespace Memo
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception tException)
 			{
+				MessageBox.Show(tException.Message);
 			}
 		}
 

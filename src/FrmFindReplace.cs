@@ -277,11 +277,6 @@ namespace Memo
                 }
                 else
                 {
-                    // The message appears before the wrap-around, so the user is told of the miss
-                    // even when the search then continues from the top. A search that already
-                    // began at 0 does not restart, which ends the recursion.
-                    ShowNotFound();
-
                     // check if the search should be redone
                     if (bAllowRestart == true)
                     {
@@ -297,6 +292,11 @@ namespace Memo
                             return;
                         }
                     }
+
+                    // The message comes only when no wrap-around follows, so the search from the
+                    // top tells of a miss once and a match found there gets none. A search that
+                    // already began at 0 does not restart, which ends the recursion.
+                    ShowNotFound();
                 }
 
                 // update combobox
@@ -435,7 +435,7 @@ namespace Memo
                 return;
 
             // check for valid selected text
-            if (iSelStart < 0 || iSelLength < 0)
+            if (iSelStart < 0 || iSelLength <= 0)
                 return;
 
             // replace selected text
@@ -475,15 +475,23 @@ namespace Memo
             }
             else
             {
-                if (ChkFindCaseSensitive.Checked == true)
+                // An invalid pattern ends the replace without a change, as it ends FindNextRegEx.
+                try
                 {
-                    // if search is case sensitive, use regex
-                    sText   = Regex.Replace(sText, CbbFind.Text, CbbReplace.Text);
+                    if (ChkFindCaseSensitive.Checked == true)
+                    {
+                        // if search is case sensitive, use regex
+                        sText   = Regex.Replace(sText, CbbFind.Text, CbbReplace.Text);
+                    }
+                    else
+                    {
+                        // if search is not case sensitive, use regex
+                        sText   = Regex.Replace(sText, CbbFind.Text, CbbReplace.Text, RegexOptions.IgnoreCase);
+                    }
                 }
-                else
+                catch (ArgumentException)
                 {
-                    // if search is not case sensitive, use regex
-                    sText   = Regex.Replace(sText, CbbFind.Text, CbbReplace.Text, RegexOptions.IgnoreCase);
+                    return;
                 }
             }
 

@@ -271,7 +271,7 @@ namespace Memo
 
 		/// <summary>
 		/// Searches the memo texts, ignoring case, from the item after the selected one. With none
-		/// left, the user is told and, when allowed, the search starts once more from the top.
+		/// left, the search starts once more from the top when allowed; else the user is told.
 		/// </summary>
 		private void FindNextEntry( FrmFindReplace tFrmFind, bool bAllowRestart)
 		{
@@ -296,12 +296,13 @@ namespace Memo
 				}
 			}
 
-			tFrmFind.ShowNotFound();
 			if (bAllowRestart && iStart > 0)
 			{
 				FindResetEntry( tFrmFind);
 				FindNextEntry( tFrmFind, false);
+				return;
 			}
+			tFrmFind.ShowNotFound();
 		}
 
 		private void FindResetEntry( FrmFindReplace tFrmFind)

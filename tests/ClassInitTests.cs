@@ -40,6 +40,23 @@ namespace Memo.Tests
 		}
 
 		[Fact]
+		public void AnIniEntryIsFoundBySetAndDeletedByItsWholeNameInEitherLineBreak()
+		{
+			ClassInit tInit = new ClassInit(false, "utf-8");
+			Assert.True(tInit.LoadFromString("OldName=\"old\"\nName=\"new\"\nNext=\"next\"\n"));
+
+			Assert.Equal("new", tInit.EntryGetString("Name", ""));
+			Assert.True(tInit.EntrySetString("Name", "set", false));
+			Assert.Equal("old", tInit.EntryGetString("OldName", ""));
+			Assert.Equal("set", tInit.EntryGetString("Name", ""));
+			Assert.Equal("next", tInit.EntryGetString("Next", ""));
+			Assert.True(tInit.EntryDeleteString("Name"));
+			Assert.Equal("old", tInit.EntryGetString("OldName", ""));
+			Assert.False(tInit.IsEntryFound("Name"));
+			Assert.Equal("OldName=\"old\"\nNext=\"next\"\n", tInit.SaveToString());
+		}
+
+		[Fact]
 		public void BadInputLeavesTheDataAsItWas()
 		{
 			ClassInit tInit = new ClassInit(true, "utf-8");

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -48,12 +50,53 @@ namespace Memo.Tests
 			TestUtil.Get<ComboBox>(tFind, "CbbReplace").Text = "#";
 			TestUtil.Call(tFind, "BtnReplaceAll_Click", null, EventArgs.Empty);
 			Assert.Equal("# 1 # two 1", tBox.Text);
+			tFind.SetFindText("1(");
+			TestUtil.Call(tFind, "BtnReplaceAll_Click", null, EventArgs.Empty);
+			Assert.Equal("# 1 # two 1", tBox.Text);
 
 			TestUtil.Call(tFind, "BtnCancel_Click", null, EventArgs.Empty);
 			Assert.Equal("One one ONE two one", tBox.Text);
 			Assert.Equal("O.E", m_tOptions.m_saFindBuffers[0]);
 			Assert.Null(TestUtil.Get<FrmFindReplace>(m_tEditor, "m_tFormFindReplace"));
 			m_tEditor.Close();
+		}
+
+		[Fact]
+		public void SaveAsTellsOfAFailedSave()
+		{
+			string sFile = Path.Combine(Path.GetTempPath(), "MemoSave" + Guid.NewGuid().ToString("N") + ".txt");
+			m_tOptions.m_sCharset = "no-such-charset";
+			m_tEditor.SetText("memo");
+			BindingFlags tPrivate = BindingFlags.Instance | BindingFlags.NonPublic;
+			string sMessage = null;
+
+			Timer tTimer = new Timer { Interval = 100 };
+			tTimer.Tick += (s, e) =>
+			{
+				foreach (Form tOpen in Application.OpenForms)
+				{
+					if (tOpen.GetType().Name == "MessageBoxForm")
+					{
+						sMessage = TestUtil.Get<string>(tOpen, "msgbox_text");
+						tOpen.Close();
+						return;
+					}
+				}
+				// The file dialog as a user fills it in and clicks Save.
+				SaveFileDialog tDialog = TestUtil.Get<SaveFileDialog>(m_tEditor, "SvdSave");
+				ComboBox tName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", tPrivate).GetValue(tDialog);
+				if (tName != null && tName.Visible && sMessage == null)
+				{
+					tName.Text = sFile;
+					((Button)typeof(FileDialog).GetField("openSaveButton", tPrivate).GetValue(tDialog)).PerformClick();
+				}
+			};
+			tTimer.Start();
+			TestUtil.Call(m_tEditor, "MenSaveAs_Click", null, EventArgs.Empty);
+			tTimer.Stop();
+
+			Assert.Contains("no-such-charset", sMessage);
+			Assert.False(File.Exists(sFile));
 		}
 
 		[Fact]
