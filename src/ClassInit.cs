@@ -558,9 +558,8 @@ namespace Memo
         }
 
         /// <summary>
-        /// Skips the header and 2 more characters, which is the length of CINIT_LINEFEED that
-        /// SubEntryBegin writes after it. The value returned is the first matching entry after that
-        /// point.
+        /// Searches from just past the header, whatever line break follows it. The value returned
+        /// is the first matching entry after that point.
         /// </summary>
         private String FindSubString( int iBegin, String sSearchVal, String sSubSearchVal  )
         {
@@ -574,7 +573,7 @@ namespace Memo
 
             iRetPos1 = m_sXMLData.IndexOf(sSearchStr, iBegin);
             if( iRetPos1 == -1 ) return "";
-            iRetPos1 += sSearchStr.Length + 2;
+            iRetPos1 += sSearchStr.Length;
             
             if( m_bXMLStyle )
                 sSearchStr = "<" + sSubSearchVal + ">";

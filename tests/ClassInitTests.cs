@@ -54,6 +54,8 @@ namespace Memo.Tests
 			Assert.Equal("old", tInit.EntryGetString("OldName", ""));
 			Assert.False(tInit.IsEntryFound("Name"));
 			Assert.Equal("OldName=\"old\"\nNext=\"next\"\n", tInit.SaveToString());
+			Assert.True(tInit.LoadFromString("[Window]\nLeft=\"5\"\n"));
+			Assert.Equal(5, tInit.SubEntryGetInt("Window", "Left"));
 		}
 
 		[Fact]
