@@ -31,8 +31,6 @@ namespace Memo
         {
             InitializeComponent();
 
-            var tTmpFont = new Font(tFont.Name, Font.Size, tFont.Style);
-
             m_tLanguage = tLanguage;
             m_tOptions = tOptions;
 
@@ -78,9 +76,9 @@ namespace Memo
         {
             // PopInfo is shared by the vendor links and every translator link; SourceControl is
             // the one it was opened on.
-            if (PopInfo.SourceControl is LinkLabel tendLink)
+            if (PopInfo.SourceControl is LinkLabel tLink)
             {
-                Clipboard.SetText(tendLink.Text);
+                Clipboard.SetText(tLink.Text);
             }
         }
 
@@ -208,7 +206,6 @@ namespace Memo
         private void SetLanguage()
         {
             PopCopy.Text = m_tLanguage.EntryGetString("FrmInfo.PopCopy", "Copy");
-            BtnOK.Text = m_tLanguage.EntryGetString("FrmInfo.BtnOK", "OK");
             BtnOK.Text = m_tLanguage.EntryGetString("FrmInfo.BtnOK", "OK");
         }
 
