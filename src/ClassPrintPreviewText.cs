@@ -33,7 +33,7 @@ namespace Memo {
         public static bool CPPRV_ADDPAGENUMBERS_DEF = false;
         public static bool CPPRV_DRAWBORDER_DEF = true;
         public static bool CPPRV_DRAWLINES_DEF = true;
-        public static double CPPRPV_FACTOR_DEF = 0.707442;
+        public static double CPPRV_FACTOR_DEF = 0.707442;
         public static float CPPRV_HEADER_FONT_PERC = 0.017f;
         public static float CPPRV_HEADERPAGES_FONT_PERC = 0.0156f;
         public static float CPPRV_CONTENT_FONT_PERC = 0.0111f;
@@ -135,13 +135,13 @@ namespace Memo {
         }
 
         public int GetPageCount() {
-            int sIndex = 0;
+            int iIndex = 0;
             int iResult = 1;
 
             // Requires SetParameters first, because m_saLines is unset before that. An empty list
             // still counts as one page; 40 lines give 1 page and 41 give 2.
-            while (m_saLines.Count > sIndex + CPPRV_LINECOUNT) {
-                sIndex += CPPRV_LINECOUNT;
+            while (m_saLines.Count > iIndex + CPPRV_LINECOUNT) {
+                iIndex += CPPRV_LINECOUNT;
                 iResult += 1;
             }
 
@@ -197,7 +197,7 @@ namespace Memo {
             // Centred horizontally. The y value places the title one font height above height /
             // 17, so it sits over the rule drawn next.
             this.m_tGraphic.DrawString(sDrawStr, font, brush, (this.m_iGraphicWidth - iStrWidth) / 2,
-                                       (int) ((this.m_iGraphicHeight / iFactor) - font.Height));
+                                       (this.m_iGraphicHeight / iFactor) - font.Height);
 
             start = new Point(iOffset, this.m_iGraphicHeight / iFactor + iOffset);
             end = new Point(this.m_iGraphicWidth - iOffset, this.m_iGraphicHeight / iFactor + iOffset);
@@ -217,7 +217,7 @@ namespace Memo {
                 // Right-aligned to the right margin and raised above the rule by 2 * (height /
                 // 45).
                 this.m_tGraphic.DrawString(sDrawStr, font, brush, (this.m_iGraphicWidth - iOffset - iStrWidth),
-                                           (int) ((this.m_iGraphicHeight / iFactor) - 2*(m_iGraphicHeight/45)));
+                                           (this.m_iGraphicHeight / iFactor) - 2*(m_iGraphicHeight/45));
             }
 
             font.Dispose();
@@ -242,8 +242,8 @@ namespace Memo {
             int iLineIndex; // 本頁的列索引
             // The first row is read before any bounds check, so iStartRow must be a valid index
             // and an empty list throws.
-            int iLeftTime = m_iGraphicHeight;
-            bool bFlag = false;
+            int iLeftHeight = m_iGraphicHeight;
+            bool bLastPage = false;
 
             double dFactor = 100.0;
 
@@ -261,10 +261,10 @@ namespace Memo {
             fs.Trimming = StringTrimming.EllipsisCharacter;
 
             //計算每行高度：切割成行數格
-            iLeftTime = iLeftTime - (m_iGraphicHeight / iFactor + 2 * iOffset);
-            iLeftTime = iLeftTime / CPPRV_LINECOUNT;
+            iLeftHeight = iLeftHeight - (m_iGraphicHeight / iFactor + 2 * iOffset);
+            iLeftHeight = iLeftHeight / CPPRV_LINECOUNT;
 
-            iRowHeight = iLeftTime;
+            iRowHeight = iLeftHeight;
 
             // Example at 800 x 1000: offset 40, and (1000 - (83 + 80)) / 40 = 20 px per row.
             // r.Height is a whole multiple of iRowHeight, so r.Height / CPPRV_LINECOUNT below
@@ -306,7 +306,7 @@ namespace Memo {
                 // break skips the loop increment, so iLineIndex stays at the last drawn line,
                 // which the white fill below depends on.
                 if (iRowIndex >= this.m_saLines.Count) {
-                    bFlag = true;
+                    bLastPage = true;
                     break;
                 }
             }
@@ -350,7 +350,7 @@ namespace Memo {
             // This must run after the borders. It paints white from one pixel below the closing
             // line to past the bottom edge, one pixel wider on each side, hiding the border
             // segments below the last row.
-            if (bFlag) {
+            if (bLastPage) {
                 r = new Rectangle(iOffset - 1,
                                   m_iGraphicHeight / iFactor + iOffset + (iLineIndex + 1)*iRowHeight + 1,
                                   m_iGraphicWidth - 2 * iOffset + 2,

@@ -107,14 +107,14 @@ namespace Memo
 
 		/// <summary>
 		/// The page keeps the proportions of a sheet: its width is its height times
-		/// CPPRPV_FACTOR_DEF, centred in the background.
+		/// CPPRV_FACTOR_DEF, centred in the background.
 		/// </summary>
 		private void PnlBackground_Resize(object sender, EventArgs e)
 		{
 			int iMargin = 10;
 
 			PnlPage.Height = Math.Max( 1, PnlBackground.ClientSize.Height - 2 * iMargin);
-			PnlPage.Width = (int)(PnlPage.Height * ClassPrintPreviewText.CPPRPV_FACTOR_DEF);
+			PnlPage.Width = (int)(PnlPage.Height * ClassPrintPreviewText.CPPRV_FACTOR_DEF);
 			PnlPage.Left = Math.Max( iMargin, (PnlBackground.ClientSize.Width - PnlPage.Width) / 2);
 			PnlPage.Top = iMargin;
 			PnlPage.Invalidate();
