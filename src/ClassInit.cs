@@ -154,7 +154,7 @@ namespace Memo
                 bRetVal = false;
             }
             if (!bRetVal) return false;
-            return LoadFromString(sData); ;
+            return LoadFromString(sData);
         }
         /// <summary>
         /// In XML style the file type comes from the first tag after "?&gt;". For example,

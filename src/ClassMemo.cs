@@ -55,7 +55,7 @@ namespace Memo
                 Type = CMEMO_TYPE_TEXT;
                 Text = "";
                 Date = System.DateTime.Now.ToString(CMEMO_DATE_FORMAT);
-                Data = new Byte[0]; ;
+                Data = new Byte[0];
             }
 
             public MemoEntry(int Type, string Text, byte[] Data)

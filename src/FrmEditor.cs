@@ -227,7 +227,7 @@ namespace Memo
 				m_tFormFindReplace.CloseFormDelegate = new FrmFindReplace.FormIsClosed(FormFindReplaceClosed);
 
 				m_tFormFindReplace.CenterToForm(this);
-				m_tFormFindReplace.Show((IWin32Window)this);
+				m_tFormFindReplace.Show(this);
 			}
 			else
 			{
@@ -241,7 +241,7 @@ namespace Memo
 				}
 				else
 				{
-					m_tFormFindReplace.Show((IWin32Window)this);
+					m_tFormFindReplace.Show(this);
 				}
 			}
 		}

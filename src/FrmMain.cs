@@ -256,7 +256,7 @@ namespace Memo
 				m_tFormFindReplace.CloseFormDelegate = new FrmFindReplace.FormIsClosed( FormFindReplaceClosed);
 
 				m_tFormFindReplace.CenterToForm( this);
-				m_tFormFindReplace.Show( (IWin32Window)this);
+				m_tFormFindReplace.Show( this);
 			}
 			else
 			{
