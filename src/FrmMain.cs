@@ -122,9 +122,10 @@ namespace Memo
 		private string GetImageHash( Image tImage)
 		{
 			using (MemoryStream tStream = new MemoryStream())
+			using (MD5 tMD5 = MD5.Create())
 			{
 				tImage.Save( tStream, ImageFormat.Png);
-				return BitConverter.ToString( MD5.Create().ComputeHash( tStream.ToArray()));
+				return BitConverter.ToString( tMD5.ComputeHash( tStream.ToArray()));
 			}
 		}
 
